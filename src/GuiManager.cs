@@ -73,8 +73,8 @@ public class GuiManager : MonoBehaviour {
     
     /// <summary>
     /// This runs before Start has applied the saved sound setting, so the slider still holds its
-    /// scene value here. sliderCounter is only synced once audioChecker is set. Otherwise it stays
-    /// at its default of 0, and the first slider click turns music on.
+    /// scene value here. Start then sets sliderCounter from the saved "Sound", so the first slider
+    /// click always switches the music.
     /// </summary>
     void Awake()
     {
@@ -100,11 +100,13 @@ public class GuiManager : MonoBehaviour {
         {
             Camera.main.GetComponent<AudioSource>().enabled = true;
             musicSlider.value = 1;
+            sliderCounter = 1;
         }
         else if(PlayerPrefs.GetInt("Sound") == 0)
         {
             Camera.main.GetComponent<AudioSource>().enabled = false;
             musicSlider.value = 0;
+            sliderCounter = 0;
         }
         // Resets the time scale in case the previous scene left it changed, so the menu animations
         // and the Invoke delays run.
@@ -625,17 +627,18 @@ public class GuiManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Lights star icons from the saved keys. For city levels, the else-if chain means only the
-    /// first matching key of S1, S2, S3 counts. For example, with L1S1 and L1S3 both set, level 1
-    /// shows 1 star and adds 1.
+    /// Lights star icons from the saved keys. For city levels, the else-if chain checks S3, S2, S1
+    /// in that order, so each level shows and counts only its best saved grade.
     /// </summary>
     void LevelStars()
     {
         /************************************************CITY*******************************************************/
-        if (PlayerPrefs.GetInt("L1S1") == 1)
+        if (PlayerPrefs.GetInt("L1S3") == 1)
         {
             level1Stars[0].SetActive(true);
-            starCounter = starCounter + 1;
+            level1Stars[1].SetActive(true);
+            level1Stars[2].SetActive(true);
+            starCounter = starCounter + 3;
         }
         else if (PlayerPrefs.GetInt("L1S2") == 1)
         {
@@ -643,19 +646,19 @@ public class GuiManager : MonoBehaviour {
             level1Stars[1].SetActive(true);
             starCounter = starCounter + 2;
         }
-        else if (PlayerPrefs.GetInt("L1S3") == 1)
+        else if (PlayerPrefs.GetInt("L1S1") == 1)
         {
             level1Stars[0].SetActive(true);
-            level1Stars[1].SetActive(true);
-            level1Stars[2].SetActive(true);
-            starCounter = starCounter + 3;
+            starCounter = starCounter + 1;
         }
 
         /**************************************Level 2************************************/
-        if (PlayerPrefs.GetInt("L2S1") == 1)
+        if (PlayerPrefs.GetInt("L2S3") == 1)
         {
             level2Stars[0].SetActive(true);
-            starCounter = starCounter + 1;
+            level2Stars[1].SetActive(true);
+            level2Stars[2].SetActive(true);
+            starCounter = starCounter + 3;
         }
         else if (PlayerPrefs.GetInt("L2S2") == 1)
         {
@@ -663,18 +666,18 @@ public class GuiManager : MonoBehaviour {
             level2Stars[1].SetActive(true);
             starCounter = starCounter + 2;
         }
-        else if (PlayerPrefs.GetInt("L2S3") == 1)
+        else if (PlayerPrefs.GetInt("L2S1") == 1)
         {
             level2Stars[0].SetActive(true);
-            level2Stars[1].SetActive(true);
-            level2Stars[2].SetActive(true);
-            starCounter = starCounter + 3;
+            starCounter = starCounter + 1;
         }
         /**************************************Level 3************************************/
-        if (PlayerPrefs.GetInt("L3S1") == 1)
+        if (PlayerPrefs.GetInt("L3S3") == 1)
         {
             level3Stars[0].SetActive(true);
-            starCounter = starCounter + 1;
+            level3Stars[1].SetActive(true);
+            level3Stars[2].SetActive(true);
+            starCounter = starCounter + 3;
         }
         else if (PlayerPrefs.GetInt("L3S2") == 1)
         {
@@ -682,18 +685,18 @@ public class GuiManager : MonoBehaviour {
             level3Stars[1].SetActive(true);
             starCounter = starCounter + 2;
         }
-        else if (PlayerPrefs.GetInt("L3S3") == 1)
+        else if (PlayerPrefs.GetInt("L3S1") == 1)
         {
             level3Stars[0].SetActive(true);
-            level3Stars[1].SetActive(true);
-            level3Stars[2].SetActive(true);
-            starCounter = starCounter + 3;
+            starCounter = starCounter + 1;
         }
         /**************************************Level 4************************************/
-        if (PlayerPrefs.GetInt("L4S1") == 1)
+        if (PlayerPrefs.GetInt("L4S3") == 1)
         {
             level4Stars[0].SetActive(true);
-            starCounter = starCounter + 1;
+            level4Stars[1].SetActive(true);
+            level4Stars[2].SetActive(true);
+            starCounter = starCounter + 3;
         }
         else if (PlayerPrefs.GetInt("L4S2") == 1)
         {
@@ -701,18 +704,18 @@ public class GuiManager : MonoBehaviour {
             level4Stars[1].SetActive(true);
             starCounter = starCounter + 2;
         }
-        else if (PlayerPrefs.GetInt("L4S3") == 1)
+        else if (PlayerPrefs.GetInt("L4S1") == 1)
         {
             level4Stars[0].SetActive(true);
-            level4Stars[1].SetActive(true);
-            level4Stars[2].SetActive(true);
-            starCounter = starCounter + 3;
+            starCounter = starCounter + 1;
         }
         /**************************************Level 5************************************/
-        if (PlayerPrefs.GetInt("L5S1") == 1)
+        if (PlayerPrefs.GetInt("L5S3") == 1)
         {
             level5Stars[0].SetActive(true);
-            starCounter = starCounter + 1;
+            level5Stars[1].SetActive(true);
+            level5Stars[2].SetActive(true);
+            starCounter = starCounter + 3;
         }
         else if (PlayerPrefs.GetInt("L5S2") == 1)
         {
@@ -720,18 +723,18 @@ public class GuiManager : MonoBehaviour {
             level5Stars[1].SetActive(true);
             starCounter = starCounter + 2;
         }
-        else if (PlayerPrefs.GetInt("L5S3") == 1)
+        else if (PlayerPrefs.GetInt("L5S1") == 1)
         {
             level5Stars[0].SetActive(true);
-            level5Stars[1].SetActive(true);
-            level5Stars[2].SetActive(true);
-            starCounter = starCounter + 3;
+            starCounter = starCounter + 1;
         }
         /**************************************Level 6************************************/
-        if (PlayerPrefs.GetInt("L6S1") == 1)
+        if (PlayerPrefs.GetInt("L6S3") == 1)
         {
             level6Stars[0].SetActive(true);
-            starCounter = starCounter + 1;
+            level6Stars[1].SetActive(true);
+            level6Stars[2].SetActive(true);
+            starCounter = starCounter + 3;
         }
         else if (PlayerPrefs.GetInt("L6S2") == 1)
         {
@@ -739,18 +742,18 @@ public class GuiManager : MonoBehaviour {
             level6Stars[1].SetActive(true);
             starCounter = starCounter + 2;
         }
-        else if (PlayerPrefs.GetInt("L6S3") == 1)
+        else if (PlayerPrefs.GetInt("L6S1") == 1)
         {
             level6Stars[0].SetActive(true);
-            level6Stars[1].SetActive(true);
-            level6Stars[2].SetActive(true);
-            starCounter = starCounter + 3;
+            starCounter = starCounter + 1;
         }
         /**************************************Level 7************************************/
-        if (PlayerPrefs.GetInt("L7S1") == 1)
+        if (PlayerPrefs.GetInt("L7S3") == 1)
         {
             level7Stars[0].SetActive(true);
-            starCounter = starCounter + 1;
+            level7Stars[1].SetActive(true);
+            level7Stars[2].SetActive(true);
+            starCounter = starCounter + 3;
         }
         else if (PlayerPrefs.GetInt("L7S2") == 1)
         {
@@ -758,18 +761,18 @@ public class GuiManager : MonoBehaviour {
             level7Stars[1].SetActive(true);
             starCounter = starCounter + 2;
         }
-        else if (PlayerPrefs.GetInt("L7S3") == 1)
+        else if (PlayerPrefs.GetInt("L7S1") == 1)
         {
             level7Stars[0].SetActive(true);
-            level7Stars[1].SetActive(true);
-            level7Stars[2].SetActive(true);
-            starCounter = starCounter + 3;
+            starCounter = starCounter + 1;
         }
         /**************************************Level 8************************************/
-        if (PlayerPrefs.GetInt("L8S1") == 1)
+        if (PlayerPrefs.GetInt("L8S3") == 1)
         {
             level8Stars[0].SetActive(true);
-            starCounter = starCounter + 1;
+            level8Stars[1].SetActive(true);
+            level8Stars[2].SetActive(true);
+            starCounter = starCounter + 3;
         }
         else if (PlayerPrefs.GetInt("L8S2") == 1)
         {
@@ -777,12 +780,10 @@ public class GuiManager : MonoBehaviour {
             level8Stars[1].SetActive(true);
             starCounter = starCounter + 2;
         }
-        else if (PlayerPrefs.GetInt("L8S3") == 1)
+        else if (PlayerPrefs.GetInt("L8S1") == 1)
         {
             level8Stars[0].SetActive(true);
-            level8Stars[1].SetActive(true);
-            level8Stars[2].SetActive(true);
-            starCounter = starCounter + 3;
+            starCounter = starCounter + 1;
         }
         /********************************************RURAL**************************************************************/
         /**************************************Level 1************************************/
