@@ -53,7 +53,7 @@ public static class Game
                 case "tilt": Input.acceleration = new Vector3(Number(word[1]), 0, 0); break;
                 case "contact": Engine.Contact(Active(word[1]), Active(word[2])); break;
                 case "part": Engine.Part(Active(word[1]), Active(word[2])); break;
-                case "show": Console.WriteLine(word.Length > 1 ? Describe(Engine.Find(word[1]) ?? throw new ArgumentException("No object named " + word[1])) : string.Join(" ", Engine.Active.Select(o => o.name))); break;
+                case "show": Console.WriteLine(word.Length > 1 ? Describe(string.Join(" ", word.Skip(1))) : string.Join(" ", Engine.Active.Select(o => o.name))); break;
                 case "prefs": Console.WriteLine(string.Join(" ", PlayerPrefs.ints.Select(p => p.Key + "=" + p.Value))); break;
                 case null: break;
                 default: throw new FormatException();
@@ -73,8 +73,9 @@ public static class Game
 
     static GameObject Active(string name) => Engine.Active.FirstOrDefault(o => o.name == name) ?? throw new ArgumentException("No active object named " + name);
 
-    static string Describe(GameObject o)
+    static string Describe(string name)
     {
+        GameObject o = Engine.Find(name) ?? throw new ArgumentException("No object named " + name);
         List<string> parts = new List<string> { o.name, "active " + o.activeInHierarchy, "position " + o.transform.position, "rotation " + o.transform.rotation.eulerAngles.z.ToString("0.##") };
         if (o.GetComponent<Rigidbody2D>() is Rigidbody2D body) parts.Add("velocity " + body.velocity);
         if (o.GetComponent<SpriteRenderer>() is SpriteRenderer sprite) parts.Add("sprite " + sprite.sprite?.name);
@@ -188,8 +189,9 @@ public static class Game
         Fill(npc);
         GameObject parallax = new GameObject("Parallax");
         parallax.transform.parent = stage.transform;
-        parallax.AddComponent<WaveMovement>().smoothing = 1;
-        Fill(parallax.GetComponent<WaveMovement>());
+        WaveMovement wave = parallax.AddComponent<WaveMovement>();
+        wave.smoothing = 1;
+        Fill(wave);
         return stage;
     }
 

@@ -347,7 +347,7 @@ namespace UnityEngine
     /// <summary>Keeps the ints in memory for the run; a missing key reads 0.</summary>
     public static class PlayerPrefs
     {
-        internal static readonly SortedDictionary<string, int> ints = new SortedDictionary<string, int>();
+        internal static readonly SortedDictionary<string, int> ints = new SortedDictionary<string, int>(StringComparer.Ordinal);
 
         public static int GetInt(string key) => ints.TryGetValue(key, out int value) ? value : 0;
 

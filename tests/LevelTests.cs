@@ -317,7 +317,7 @@ public class LevelTests
         Body("Character0").velocity = new Vector2(10, 0);
         Do("wait 1");
         Assert.Equal(new Vector3(At("Character0").x, 0, -10), At("Main Camera"));
-        Assert.True(At("backGrounds0").x > 0.1f);
+        Assert.InRange(At("backGrounds0").x, 0.1f, 0.25f);
         Assert.Equal(2 * At("backGrounds0").x, At("backGrounds1").x, 2);
     }
 }
