@@ -248,9 +248,9 @@ namespace UnityEngine
             for (bool again = true; again;)
             {
                 again = false;
-                foreach (MonoBehaviour behaviour in Behaviours().Where(b => !b.started && Live(b)))
+                foreach (MonoBehaviour behaviour in Behaviours())
                 {
-                    again = StartOnce(behaviour);
+                    again |= StartOnce(behaviour);
                 }
             }
         }
