@@ -47,6 +47,7 @@ public class carTest : MonoBehaviour
         {
             curspeed = curspeed.normalized;
             curspeed *= maxspeed;
+            rb.velocity = curspeed;
         }
 
         if (timeSinceInTheair + timeOffset > Time.time)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -24,6 +25,7 @@ public class Damage : MonoBehaviour {
     GameObject fireClone;
     Transform blastPos;
     GameObject blastPointer;
+    Queue<GameObject> mines = new Queue<GameObject>();
     public GameObject[] levelResetPosition;
     public GameObject pauseButton;
     public GameObject retryButton;
@@ -90,9 +92,8 @@ public class Damage : MonoBehaviour {
 	void OnCollisionEnter2D(Collision2D col){
 		if (col.gameObject.tag=="Jump") {
 			Debug.Log ("jump");
-			// Scaling by deltaTime makes the upward speed depend on frame rate, e.g. 30 * 0.0167
-			// is about 0.5 at 60 fps, and it also zeroes horizontal speed.
-			gameObject.GetComponent<Rigidbody2D> ().velocity = new Vector2 (0, 30*Time.deltaTime);
+			// The pad launches the car upward at 30 and keeps its horizontal speed.
+			gameObject.GetComponent<Rigidbody2D> ().velocity = new Vector2 (gameObject.GetComponent<Rigidbody2D> ().velocity.x, 30);
 		}
 	}
 
@@ -163,11 +164,9 @@ public class Damage : MonoBehaviour {
         if (col.gameObject.tag == "Mine")
         {
             col.gameObject.GetComponent<SpriteRenderer>().sprite = chngeSprite.GetComponent<SpriteRenderer>().sprite;
-            blastPointer = col.gameObject;
-            blastPos = col.gameObject.transform;
-            // The blast is delayed half a second after the mine sprite swaps, so the stored
-            // pointer and position must stay valid until then; a second mine within that time
-            // overwrites them.
+            // The blast is delayed half a second after the mine sprite swaps; each mine waits in
+            // the queue until its own blast.
+            mines.Enqueue(col.gameObject);
             Invoke("MineBlast", 0.50f);
         }
         if (col.gameObject.tag == "LevelFail")
@@ -215,6 +214,8 @@ public class Damage : MonoBehaviour {
     /// </summary>
     void MineBlast()
     {
+        blastPointer = mines.Dequeue();
+        blastPos = blastPointer.transform;
         blastPointer.GetComponent<PointEffector2D>().forceMagnitude = 1000;
         GameObject blastClone = Instantiate(blast, blastPos.position, blastPos.rotation) as GameObject;
     }
@@ -596,8 +597,7 @@ public class Damage : MonoBehaviour {
         // Restores normal time in case a pause or fail screen had set it to another value.
         Time.timeScale = 1.0f;
         Camera.main.GetComponent<CameraFallow>().enabled = true;
-        // Rebuilds counter from the stars still shown; with all stars hidden no branch matches, so
-        // counter keeps its old value, such as 3 or 10.
+        // Rebuilds counter from the stars still shown.
         if (stars[0].activeSelf == true && stars[1].activeSelf == true && stars[2].activeSelf == true)
         {
             counter = 0;
@@ -609,6 +609,14 @@ public class Damage : MonoBehaviour {
         else if (stars[2].activeSelf == true)
         {
         counter = 2;
+        }
+        else
+        {
+            // All three stars lost to the timer: the retry starts the stars over.
+            stars[0].SetActive(true);
+            stars[1].SetActive(true);
+            stars[2].SetActive(true);
+            counter = 0;
         }
     }
 }

@@ -266,6 +266,8 @@ public class LevelManager : MonoBehaviour {
                             }
                             break;
                         case 8:
+                        case 9:
+                        case 10:
                             {
                                 dmg.timerSlider.maxValue = 55;
                                 dmg.enabled = true;
@@ -321,6 +323,8 @@ public class LevelManager : MonoBehaviour {
                             }
                             break;
                         case 8:
+                        case 9:
+                        case 10:
                             {
                                 dmg.timerSlider.maxValue = 55;
                                 dmg.enabled = true;
@@ -376,6 +380,8 @@ public class LevelManager : MonoBehaviour {
                             }
                             break;
                         case 8:
+                        case 9:
+                        case 10:
                             {
                                 dmg.timerSlider.maxValue = 55;
                                 dmg.enabled = true;
@@ -431,6 +437,8 @@ public class LevelManager : MonoBehaviour {
                             }
                             break;
                         case 8:
+                        case 9:
+                        case 10:
                             {
                                 dmg.timerSlider.maxValue = 55;
                                 dmg.enabled = true;
@@ -486,6 +494,8 @@ public class LevelManager : MonoBehaviour {
                             }
                             break;
                         case 8:
+                        case 9:
+                        case 10:
                             {
                                 dmg.timerSlider.maxValue = 55;
                                 dmg.enabled = true;

@@ -95,7 +95,7 @@ public class TireController : MonoBehaviour
 
         //Instantiate
 
-        bombSplashClone = Instantiate(bombSplash, blastPos.position, blastPos.rotation) as GameObject;
+        bombSplashClone = Instantiate(bombSplash, mineSprite.transform.position, mineSprite.transform.rotation) as GameObject;
 
         StartCoroutine(BlastSplashDestroy(mineSprite, bombSplashClone));
     }

@@ -27,8 +27,8 @@ public class LevelTests
     [Fact]
     public void EachLevelHasItsTimerLengthAndTheMusicIsSilentWithSoundOff()
     {
-        float[] seconds = { 35, 30, 40, 40, 40, 45, 55, 55 };
-        for (int level = 1; level <= 8; level++)
+        float[] seconds = { 35, 30, 40, 40, 40, 45, 55, 55, 55, 55 };
+        for (int level = 1; level <= 10; level++)
         {
             Start("Level2", ("CharacterSelected", 1 + level % 5), ("LevelSelected", level));
             Assert.Equal(seconds[level - 1], TimerLength);
@@ -41,8 +41,8 @@ public class LevelTests
     {
         Level();
         Do("contact frontTire Floor", "touch 1800", "wait 1");
-        Assert.InRange(Speed.x, 9, 11);
-        Assert.InRange(At("Character0").x, 4, 6);
+        Assert.InRange(Speed.x, 5, 5.2f);
+        Assert.InRange(At("Character0").x, 3.5f, 4);
         Assert.True(O("frontTire").transform.rotation.eulerAngles.z < 0);
     }
 
@@ -50,13 +50,13 @@ public class LevelTests
     public void TheLeftHalfDrivesBackUntilTimeOffsetAfterTheTyresLeaveTheGround()
     {
         Level();
-        Do("contact rearTire Wood", "touch 100", "wait 0.5");
+        Do("contact rearTire Wood", "touch 1800", "wait 0.3");
         float leaving = Speed.x;
-        Assert.True(leaving < -4);
-        Do("part rearTire Wood", "wait 0.3");
+        Do("part rearTire Wood", "touch 100", "wait 0.3");
         Assert.True(Speed.x < leaving - 2);
         Do("wait 0.3");
         float coasting = Speed.x;
+        Assert.True(coasting < -1);
         Do("wait 0.5");
         Assert.Equal(coasting, Speed.x);
     }
@@ -193,10 +193,9 @@ public class LevelTests
             Assert.True(lost == 2 || On("stars" + (lost + 1)));
         }
         Level();
-        Do("wait 30.1", "wait 30.1", "wait 30.1", "click ResetPosition");
+        Do("wait 30.1", "wait 30.1", "wait 30.1", "click ResetPosition", "wait 0.1");
         Assert.False(On("failScreen"));
-        Do("wait 0.1");
-        Assert.True(On("failScreen"));
+        Assert.True(On("stars0") && On("stars1") && On("stars2"));
     }
 
     [Fact]
@@ -224,8 +223,7 @@ public class LevelTests
         Assert.Equal(new Vector2(10, 3), Speed);
 
         Do("contact Character0 Jump");
-        Assert.Equal(0, Speed.x);
-        Assert.Equal(0.5f, Speed.y, 3);
+        Assert.Equal(new Vector2(10, 30), Speed);
     }
 
     [Fact]
@@ -314,10 +312,10 @@ public class LevelTests
         Do("wait 0.5");
         Assert.Null(O("bloodSplash(Clone)"));
 
-        Body("Character0").velocity = new Vector2(10, 0);
+        Body("Character0").velocity = new Vector2(5, 0);
         Do("wait 1");
         Assert.Equal(new Vector3(At("Character0").x, 0, -10), At("Main Camera"));
-        Assert.InRange(At("backGrounds0").x, 0.1f, 0.25f);
+        Assert.InRange(At("backGrounds0").x, 0.05f, 0.125f);
         Assert.Equal(2 * At("backGrounds0").x, At("backGrounds1").x, 2);
     }
 }
