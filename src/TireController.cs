@@ -14,7 +14,6 @@ public class TireController : MonoBehaviour
     public float jumpSize;
 
    
-    Transform blastPos;
     public GameObject bombSplash;
     GameObject bombSplashClone;
     // Use this for initialization
@@ -80,7 +79,6 @@ public class TireController : MonoBehaviour
         }
         if (col.gameObject.tag == "Mine")
         {
-            blastPos = col.gameObject.transform;
             StartCoroutine(mineBlast(col.gameObject));
         }
 
