@@ -42,7 +42,7 @@ public class carTest : MonoBehaviour
 
     void FixedUpdate()
     {
-        curspeed = new Vector2(rb.velocity.x, rb.velocity.y);
+        curspeed = rb.velocity;
         if (curspeed.magnitude > maxspeed)
         {
             curspeed = curspeed.normalized;

@@ -73,7 +73,6 @@ public class Damage : MonoBehaviour {
 			stars [1].SetActive (false);
 			if (timerSlider.value < 26) {
 				Debug.Log ("Star2");
-				int f = (int)timerSlider.value;
 	
 
 				
@@ -217,7 +216,7 @@ public class Damage : MonoBehaviour {
         blastPointer = mines.Dequeue();
         blastPos = blastPointer.transform;
         blastPointer.GetComponent<PointEffector2D>().forceMagnitude = 1000;
-        GameObject blastClone = Instantiate(blast, blastPos.position, blastPos.rotation) as GameObject;
+        Instantiate(blast, blastPos.position, blastPos.rotation);
     }
     /// <summary>
     /// Stores the cleared flag and the star grade for the level named by the win trigger; scene
