@@ -71,15 +71,15 @@ public class carTest : MonoBehaviour
         if (timeSinceInTheair + timeOffset <= Time.time)
         {
 
-            float yAxis = Input.acceleration.x;
+            float tilt = Input.acceleration.x;
 
-            if (yAxis > 0.20)
+            if (tilt > 0.20)
             {
                 rb.MoveRotation(rb.rotation - gyroSpeedz * Time.fixedDeltaTime);
 
             }
 
-            if (yAxis < -0.20)
+            if (tilt < -0.20)
             {
 
                 rb.MoveRotation(rb.rotation + gyroSpeedz * Time.fixedDeltaTime);

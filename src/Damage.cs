@@ -189,11 +189,11 @@ public class Damage : MonoBehaviour {
         }
         if (col.gameObject.tag == "Fire")
         {
-            Transform firee = col.gameObject.transform;
+            Transform fireTransform = col.gameObject.transform;
             // This moves the fire trigger itself 2 units right each time, so repeated hits keep
             // shifting it.
-            firee.position = new Vector3(firee.position.x+2.0f, firee.position.y, firee.position.z);
-            fireClone = Instantiate(fire, firee.position, firee.rotation)as GameObject;
+            fireTransform.position = new Vector3(fireTransform.position.x+2.0f, fireTransform.position.y, fireTransform.position.z);
+            fireClone = Instantiate(fire, fireTransform.position, fireTransform.rotation)as GameObject;
             fireClone.transform.localScale = new Vector3(2.5f, 2.5f, 2.5f);
             // The clone is parented to the player and placed 1 unit above it, so the spawn
             // position only matters for the first frame.

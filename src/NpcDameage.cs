@@ -33,10 +33,10 @@ public class NpcDameage : MonoBehaviour
 
         if (col.gameObject.tag == "Player")
         {
-            Transform po = col.gameObject.transform;
+            Transform player = col.gameObject.transform;
         
 
-            clone = Instantiate(bloodSplash, po.position, po.rotation) as GameObject;
+            clone = Instantiate(bloodSplash, player.position, player.rotation) as GameObject;
             Invoke("particlesFalse", 0.5f);
             gameObject.SetActive(false);
         }

@@ -84,18 +84,18 @@ public class TireController : MonoBehaviour
 
     }
 
-    IEnumerator mineBlast(GameObject mineSprite)
+    IEnumerator mineBlast(GameObject mine)
     {
         yield return new WaitForSeconds(0.15f);
 
-        mineSprite.GetComponent<SpriteRenderer>().sprite = chngeSprite.GetComponent<SpriteRenderer>().sprite;
-        mineSprite.GetComponent<PointEffector2D>().forceMagnitude = 1000;
+        mine.GetComponent<SpriteRenderer>().sprite = chngeSprite.GetComponent<SpriteRenderer>().sprite;
+        mine.GetComponent<PointEffector2D>().forceMagnitude = 1000;
 
         //Instantiate
 
-        bombSplashClone = Instantiate(bombSplash, mineSprite.transform.position, mineSprite.transform.rotation) as GameObject;
+        bombSplashClone = Instantiate(bombSplash, mine.transform.position, mine.transform.rotation) as GameObject;
 
-        StartCoroutine(BlastSplashDestroy(mineSprite, bombSplashClone));
+        StartCoroutine(BlastSplashDestroy(mine, bombSplashClone));
     }
     IEnumerator BlastSplashDestroy(GameObject mine, GameObject clone)
     {

@@ -39,9 +39,9 @@ public class WaveMovement : MonoBehaviour {
             float parallax = (camPre.x - cam.position.x) * scales[i];
             float backGroundTarget = backGrounds[i].position.x + parallax;
 
-           Vector3 backGrdTrgt = new Vector3(backGroundTarget, backGrounds[i].position.y, backGrounds[i].position.z);
+           Vector3 backGroundTargetPosition = new Vector3(backGroundTarget, backGrounds[i].position.y, backGrounds[i].position.z);
 
-            backGrounds[i].position = Vector3.Lerp(backGrounds[i].position, backGrdTrgt, smoothing * Time.deltaTime);
+            backGrounds[i].position = Vector3.Lerp(backGrounds[i].position, backGroundTargetPosition, smoothing * Time.deltaTime);
         }
 
 
