@@ -53,8 +53,8 @@ public class GuiManager : MonoBehaviour {
 
     public GameObject level2LockImage;
     /// <summary>
-    /// This is static, so it outlives scene reloads. The shown code never reads it, because the
-    /// selection is taken from the "SelectedCar" key instead.
+    /// This is static, so it outlives scene reloads. Nothing reads it, because the selection is
+    /// taken from the "SelectedCar" key instead.
     /// </summary>
     private static int selectedCar;
     private int starCounter;
@@ -326,7 +326,7 @@ public class GuiManager : MonoBehaviour {
         SceneManager.LoadSceneAsync("Level1");
     }
 
-    //Ruralness
+    //Rural
     public void OnClickLevel1Rural()
     {
         // Rural levels share the "Level2" scene and reuse the same "LevelSelected" values 1..8 as
